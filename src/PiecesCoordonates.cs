@@ -41,28 +41,32 @@ public class PiecesCoordonates : MonoBehaviour {
 				coordonatesChecker [gameObject.transform.GetChild (i).gameObject.transform.GetChild(0).gameObject.tag] = false;
 				coordonatesChecker [gameObject.transform.GetChild (i).gameObject.transform.GetChild(1).gameObject.tag] = false;
 			} else {
-				// A single part also holds a count on the two-part key covering its row or side,
-				// and that count is released here too.
+				// The single parts of a row or side hold one count on the two-part key covering it,
+				// taken once by the twoX flag; the first of them released gives it back.
 				nOcuppiedParts = PlayerPrefs.GetInt(gameObject.transform.GetChild (i).gameObject.tag) - 1;
 				PlayerPrefs.SetInt (gameObject.transform.GetChild (i).gameObject.tag, nOcuppiedParts);
 				coordonatesChecker [gameObject.transform.GetChild (i).gameObject.tag] = false;
-				if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("bottom")) {
+				if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("bottom") && twoBottom) {
 					nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_bottom") - 1;
 					PlayerPrefs.SetInt ("two_pieces_bottom", nOcuppiedParts);
 					coordonatesChecker ["two_pieces_bottom"] = false;
-				} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("left")) {
+					twoBottom = false;
+				} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("left") && twoLeft) {
 					nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_left") - 1;
 					PlayerPrefs.SetInt ("two_pieces_left", nOcuppiedParts);
 					coordonatesChecker ["two_pieces_left"] = false;
+					twoLeft = false;
 
-				} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("right")) {
+				} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("right") && twoRight) {
 					nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_right") - 1;
 					PlayerPrefs.SetInt ("two_pieces_right", nOcuppiedParts);
 					coordonatesChecker ["two_pieces_right"] = false;
-				} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("top")) {
+					twoRight = false;
+				} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("top") && twoTop) {
 					nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_top") - 1;
 					PlayerPrefs.SetInt ("two_pieces_top", nOcuppiedParts);
 					coordonatesChecker ["two_pieces_top"] = false;
+					twoTop = false;
 				}
 			}
 			Destroy (gameObject.transform.GetChild (i).gameObject);
@@ -171,23 +175,27 @@ public class PiecesCoordonates : MonoBehaviour {
 					nOcuppiedParts = PlayerPrefs.GetInt(gameObject.transform.GetChild (i).gameObject.tag) - 1;
 					PlayerPrefs.SetInt (gameObject.transform.GetChild (i).gameObject.tag, nOcuppiedParts);
 					coordonatesChecker [gameObject.transform.GetChild (i).gameObject.tag] = false;
-					if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("bottom")) {
+					if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("bottom") && twoBottom) {
 						nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_bottom") - 1;
 						PlayerPrefs.SetInt ("two_pieces_bottom", nOcuppiedParts);
 						coordonatesChecker ["two_pieces_bottom"] = false;
-					} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("left")) {
+						twoBottom = false;
+					} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("left") && twoLeft) {
 						nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_left") - 1;
 						PlayerPrefs.SetInt ("two_pieces_left", nOcuppiedParts);
 						coordonatesChecker ["two_pieces_left"] = false;
+						twoLeft = false;
 
-					} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("right")) {
+					} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("middle") && gameObject.transform.GetChild (i).gameObject.tag.Contains ("right") && twoRight) {
 						nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_right") - 1;
 						PlayerPrefs.SetInt ("two_pieces_right", nOcuppiedParts);
 						coordonatesChecker ["two_pieces_right"] = false;
-					} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("top")) {
+						twoRight = false;
+					} else if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("top") && twoTop) {
 						nOcuppiedParts = PlayerPrefs.GetInt("two_pieces_top") - 1;
 						PlayerPrefs.SetInt ("two_pieces_top", nOcuppiedParts);
 						coordonatesChecker ["two_pieces_top"] = false;
+						twoTop = false;
 					}
 				}
 				Destroy (gameObject.transform.GetChild (i).gameObject);
