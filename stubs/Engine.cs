@@ -182,7 +182,7 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         internal readonly List<Component> parts = new List<Component>();
-        internal bool destroyed;
+        internal bool destroyed;                                   // out of the scene: destroyed, unloaded or a prefab
 
         public GameObject(string name)
         {
