@@ -29,7 +29,7 @@ public class GameTests
         {
             string previewed = Find("NextPiece").GetComponent<Image>().sprite.name;
             Assert.Equal("pieceCurrent", Find("currentPiece").transform.parent.gameObject.name);
-            Place(Scenes.Slots.First(slot => !Taken(slot)[Find("currentPiece").tag]));
+            PlaceInFirstFreeSlot();
             Assert.Equal(previewed, Find("currentPiece").tag);
         }
     }
@@ -44,7 +44,7 @@ public class GameTests
         while ((taken = Scenes.Slots.FirstOrDefault(slot => Taken(slot)[Find("currentPiece").tag])) == null || placed.Count < 2)
         {
             bool twoParts = Find("currentPiece").tag.StartsWith("two");
-            Place(Scenes.Slots.First(slot => !Taken(slot)[Find("currentPiece").tag]));
+            PlaceInFirstFreeSlot();
             Assert.True(Logged("sound correctPlace"));
             Assert.Equal(score += twoParts ? 2 : 1, int.Parse(Text("Score")));
             AssertCountsMatchBoard();
@@ -65,7 +65,7 @@ public class GameTests
     {
         Open("main");
         while (Find("top_place_CompletePiece") == null)
-            Place(Scenes.Slots.First(slot => !Taken(slot)[Find("currentPiece").tag]));
+            PlaceInFirstFreeSlot();
         Assert.True(Logged("sound completeOnePart"));
         Assert.Equal(3, Find("top_place").transform.childCount);
         Assert.DoesNotContain(true, Taken("top_place").Values);
@@ -80,7 +80,7 @@ public class GameTests
         MenuManager.HighestScore = 0;
         Open("main", ("currentLevel", 1), ("levelScoreCompleted", 2));
         while (int.Parse(Text("Score")) < 2)
-            Place(Scenes.Slots.First(slot => !Taken(slot)[Find("currentPiece").tag]));
+            PlaceInFirstFreeSlot();
         Do("wait 1");
         int score = int.Parse(Text("Score"));
         foreach (var shown in new[] { "LevelCompleted", "PromoApp", "CompleteLevel_1", "CompleteLevel_2", "CompleteLevel_3" })
@@ -108,7 +108,7 @@ public class GameTests
         Open("main");
         while (Find("OutOfMoves") == null)
         {
-            Place(Scenes.Slots.First(slot => !Taken(slot)[Find("currentPiece").tag]));
+            PlaceInFirstFreeSlot();
             AssertCountsMatchBoard();
         }
         Assert.All(Scenes.Slots, slot => Assert.True(Taken(slot)[Find("currentPiece").tag]));

@@ -34,6 +34,8 @@ static class Play
     /// <summary>Sends the current piece to the slot and lets it get there (or back).</summary>
     public static void Place(string slot) => Do("ManagerGame.PlaceClicked " + slot, "wait 1");
 
+    public static void PlaceInFirstFreeSlot() => Place(Scenes.Slots.First(slot => !Taken(slot)[Find("currentPiece").tag]));
+
     /// <summary>Each part's shared count is the number of slots where that part's spot is taken.</summary>
     public static void AssertCountsMatchBoard()
     {
