@@ -15,8 +15,11 @@ public class Fading : MonoBehaviour
     void OnGUI()
     {
         // At fadeSpeed 0.8, a full fade from 1 to 0 takes about 1.25 seconds; the clamp keeps
-        // alpha in 0 to 1.
-        alpha += fadeDir * fadeSpeed * Time.deltaTime;
+        // alpha in 0 to 1. OnGUI runs once per GUI event, so alpha moves on the repaint alone.
+        if (Event.current.type == EventType.Repaint)
+        {
+            alpha += fadeDir * fadeSpeed * Time.deltaTime;
+        }
         alpha = Mathf.Clamp01(alpha);
 
         GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
@@ -26,13 +29,13 @@ public class Fading : MonoBehaviour
     }
 
     /// <summary>
-    /// direction is 1 to fade to opaque and -1 to fade to clear; the returned speed is used by
-    /// callers as the wait time in seconds.
+    /// direction is 1 to fade to opaque and -1 to fade to clear; the returned duration of a full
+    /// fade is used by callers as the wait time in seconds.
     /// </summary>
     public float BeginFade(int direction)
     {
         fadeDir = direction;
-        return (fadeSpeed);
+        return (1 / fadeSpeed);
     }
 
     void OnLevelWasLoaded()

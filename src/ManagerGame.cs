@@ -333,7 +333,7 @@ public class ManagerGame : MonoBehaviour {
     {
         Click();
         pauseMenu.SetActive(true);
-        Time.timeScale = 1;
+        Time.timeScale = 0;
     }
 
     public void Replay()
@@ -353,6 +353,7 @@ public class ManagerGame : MonoBehaviour {
     public void HomeBtn()
     {
         Click();
+        Time.timeScale = 1;
         StartCoroutine(ChangeLevel("menu"));    
     }
 
@@ -462,7 +463,7 @@ public class ManagerGame : MonoBehaviour {
 
     public IEnumerator ChangeLevel(string levelName)
     {
-        // Waits for the number of seconds returned by BeginFade, which is the fade speed.
+        // Waits for the number of seconds returned by BeginFade, which is the fade's duration.
         float fadeTime = GameObject.Find("Main Camera").GetComponent<Fading>().BeginFade(1);
 
         yield return new WaitForSeconds(fadeTime);

@@ -159,7 +159,8 @@ public class PiecesCoordonates : MonoBehaviour {
 			GameObject.Find ("ParticleSystemController").GetComponent<ParticleSystemController> ().PlaceEffect (gameObject.name, "CompletePiece");
 			Debug.Log (gameObject.name);
 			// Clears children from index 3 on and undoes their counts the same way Reset does.
-			// Both tallies then restart at zero.
+			// Each is detached too, so that a later physics step in this frame does not count it
+			// again; the next child then stands at index i. Both tallies then restart at zero.
 			for (int i = 3; i < gameObject.transform.childCount; i++) {
 				if (gameObject.transform.GetChild (i).gameObject.tag.Contains ("two")) {
 					nOcuppiedParts = PlayerPrefs.GetInt(gameObject.transform.GetChild (i).gameObject.tag) - 1;
@@ -199,6 +200,7 @@ public class PiecesCoordonates : MonoBehaviour {
 					}
 				}
 				Destroy (gameObject.transform.GetChild (i).gameObject);
+				gameObject.transform.GetChild (i--).SetParent (null);
 			}
 			nAttachedPieces = 0;
 			nOfPieces = 0;

@@ -67,7 +67,11 @@ namespace UnityEngine
             foreach (var c in Live()) Call(c, "Update");
             foreach (var r in routines.ToArray())
                 if (r.resumeAt <= clock + 1e-6 && !r.owner.gameObject.destroyed && r.owner.gameObject.activeInHierarchy) Resume(r);
-            foreach (var c in Live()) Call(c, "OnGUI");
+            foreach (var type in new[] { EventType.Layout, EventType.Repaint })
+            {
+                Event.current = new Event { type = type };
+                foreach (var c in Live()) Call(c, "OnGUI");
+            }
             foreach (var go in doomed) { go.transform.SetParent(null); Forget(go); }
             doomed.Clear();
             if (pending != null) LoadPending();
@@ -342,6 +346,15 @@ namespace UnityEngine
         public static Color color = new Color(1, 1, 1, 1);
         public static int depth;
         public static void DrawTexture(Rect position, Texture2D image) { Engine.Fade = color.a; }
+    }
+
+    public enum EventType { Repaint = 7, Layout = 8 }
+
+    /// <summary>The GUI event that OnGUI is called for; each frame has a layout and a repaint event.</summary>
+    public class Event
+    {
+        public static Event current { get; internal set; }
+        public EventType type { get; internal set; }
     }
 
     public static class Debug

@@ -137,10 +137,10 @@ public class GameTests
         Place("top_place");
         Do("ManagerGame.ReplayBtn", "wait 0.5");
         Assert.NotNull(Find("attached_piece"));
-        Do("wait 0.5");
+        Do("wait 1");
         Assert.Null(Find("attached_piece"));
 
-        Do("ManagerGame.HomeBtn", "wait 1");
+        Do("ManagerGame.HomeBtn", "wait 1.5");
         Assert.Equal("menu", Engine.Scene);
     }
 
@@ -184,7 +184,7 @@ public class GameTests
         Do("ManagerGame.HomeBtn", "wait 0.7");
         Assert.True(Engine.Fade > 0.5f);
         Assert.Equal("main", Engine.Scene);
-        Do("wait 0.2", "wait 0.1");
+        Do("wait 0.6");
         Assert.Equal("menu", Engine.Scene);
         Assert.True(Engine.Fade > 0.8f);
     }

@@ -30,7 +30,7 @@ public class MenuTests
         Do("wait 0.7");
         Assert.Equal("menu", Engine.Scene);
         Assert.True(Engine.Fade > 0.5f);
-        Do("wait 0.2");
+        Do("wait 0.6");
         Assert.Equal("main", Engine.Scene);
     }
 
@@ -38,9 +38,9 @@ public class MenuTests
     public void CollectionsAndBackChangeScenes()
     {
         Open("menu");
-        Do("MenuManager.CollecttionBtn", "wait 1");
+        Do("MenuManager.CollecttionBtn", "wait 1.5");
         Assert.Equal("collections", Engine.Scene);
-        Do("MenuManager.BackButton", "wait 1");
+        Do("MenuManager.BackButton", "wait 1.5");
         Assert.Equal("menu", Engine.Scene);
     }
 
@@ -53,7 +53,7 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("sound"));
         Do("wait 0.1");
         Engine.Log.Clear();
-        Do("MenuManager.PlayBtn", "wait 1");
+        Do("MenuManager.PlayBtn", "wait 1.5");
         Place("top_place");
         Assert.Equal("main", Engine.Scene);
         Assert.DoesNotContain(Engine.Log, line => line.StartsWith("sound"));
@@ -110,7 +110,7 @@ public class MenuTests
     public void ChosenCollectionIsSavedAndDealt()
     {
         Open("collections");
-        Do("MenuManager.ChooseCollection 2", "wait 1");
+        Do("MenuManager.ChooseCollection 2", "wait 1.5");
         Assert.Equal("main", Engine.Scene);
         Assert.Equal(2, PlayerPrefs.GetInt("currentCollection"));
         var piece = Find("currentPiece").transform;
@@ -122,13 +122,13 @@ public class MenuTests
     public void LockedCollectionOffersThePromotionUntilUnlocked()
     {
         Open("collections");
-        Do("MenuManager.ChooseCollectionLock 3", "wait 1");
+        Do("MenuManager.ChooseCollectionLock 3", "wait 1.5");
         Assert.NotNull(Find("SpecialPromotion"));
         Assert.Equal("collections", Engine.Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("currentCollection"));
 
         Open("collections", ("IsDownloadPromotionGame", 1));
-        Do("MenuManager.ChooseCollectionLock 3", "wait 1");
+        Do("MenuManager.ChooseCollectionLock 3", "wait 1.5");
         Assert.Equal("main", Engine.Scene);
         Assert.Equal(3, PlayerPrefs.GetInt("currentCollection"));
     }
