@@ -102,7 +102,7 @@ public class ManagerGame : MonoBehaviour {
         scoreText.text = "" + score;
         // With a target of 25, a score of 10 fills the bar to 0.4; a target of 0 would divide by
         // zero.
-        progressBar.fillAmount = (float)score/(float)levelScoreCompleted;
+        progressBar.fillAmount = (float)score/levelScoreCompleted;
         nextPiece.sprite = spriteNextPiece;
         nextPiece.SetNativeSize();
 
@@ -298,9 +298,8 @@ public class ManagerGame : MonoBehaviour {
         else
         {
 
-            GameObject target = GameObject.Find("currentPiece");
             namePlace = name;
-            key = (""+GameObject.Find("currentPiece").tag);
+            key = GameObject.Find("currentPiece").tag;
 
             currentPiece = GameObject.Find("currentPiece");
 
